@@ -1,0 +1,62 @@
+using UnityEngine; 
+using System.Collections;
+
+class DestroyableBlock : Block {
+    /// <summary>
+    /// Destroyer calls Destroy on every update, so this flag keeps to one sound and one timer.
+    /// </summary>
+    private bool triggered = false;
+    private SpriteRenderer spriteh;
+
+    private AudioClip crackling;
+
+    public DestroyableBlock() {
+    }
+
+    public void Start() {
+        crackling = Resources.Load<AudioClip>("crackling");
+        if (crackling == null) {
+            Debug.LogError("crackling not found");
+        }
+
+        Type = BlockType.Destroyable;
+        spriteh = GetComponent<SpriteRenderer>();
+    }
+
+    /// <summary>
+    /// Flickers random colours each fixed step until the GameObject is destroyed, which also ends
+    /// this coroutine.
+    /// </summary>
+    private IEnumerator DestroyAnim() {
+        while (true) {
+            spriteh.color = new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f));
+            yield return new WaitForFixedUpdate();
+        }
+    }
+
+    private IEnumerator DoDestroy() {
+        StartCoroutine(DestroyAnim());
+        // The block stays in place and solid for one second after being triggered.
+        yield return new WaitForSeconds(1f);
+
+        Grid grid = FindObjectOfType<Grid>();
+        // The grid removes the GameObject and clears the cell.
+        grid.Destroy(position.X, position.Y);
+    }
+
+    private void OnDrawGizmos() {
+        Gizmos.color = Color.yellow;
+        Gizmos.DrawSphere(transform.position, 0.1f);
+    }
+
+    public override void Destroy() {
+        if (triggered) {
+            return;
+        }
+
+        AudioSource.PlayClipAtPoint(crackling, Vector3.zero);
+
+        triggered = true;
+        StartCoroutine(DoDestroy());
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine; 
+ 
+/// <summary>
+/// Start and Update are empty, so this component does nothing each frame.
+/// </summary>
+public class GameManager : MonoBehaviour {
+    public GameManager() {
+    }
+
+    private void Start() {
+
+    }
+
+    private void Update() {
+
+    }
+}
