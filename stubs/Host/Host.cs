@@ -83,7 +83,6 @@ public static class Host {
         Tutorial tutorial = zone.AddComponent<Tutorial>();
         tutorial.spriteRenderer = Sprite("Hint");
         tutorial.inpuReset = KeyCode.Tab;
-        tutorial.fadeTime = 0.5f;
     }
 
     private static void MenuCamera() {
