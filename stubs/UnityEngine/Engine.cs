@@ -110,7 +110,7 @@ namespace UnityEngine {
     }
 
     public enum KeyCode {
-        None, Tab, Escape, Space, LeftArrow, RightArrow
+        Tab, Escape, Space, LeftArrow, RightArrow
     }
 
     public static class Input {
