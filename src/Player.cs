@@ -33,7 +33,7 @@ public class Player : MonoBehaviour {
     }
 
     private void SetActiveCharacter(int newIndex) {
-        // Without this guard, the skip below would recurse forever when no character is enabled.
+        // Without this guard, the skip below would recurse forever when no character is active.
         if (AllCharactersAreDead()) {
             return;
         }
@@ -46,7 +46,7 @@ public class Player : MonoBehaviour {
         }
 
         // if the character is disabled, goto the next one
-        if (!characters[activeCharacter].enabled) {
+        if (!characters[activeCharacter].gameObject.activeInHierarchy) {
             SetActiveCharacter(activeCharacter + 1);
             return;
         }
@@ -74,7 +74,7 @@ public class Player : MonoBehaviour {
 
     public bool AllCharactersAreDead() {
         foreach(var character in characters) {
-            if (character.enabled) {
+            if (character.gameObject.activeInHierarchy) {
                 return false;
             }
         }

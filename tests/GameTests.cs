@@ -120,7 +120,11 @@ public class JobTests : GameTest {
         GameObject destroyer = Hero("Destroyer").gameObject;
         Run(1, KeyCode.Tab);
         Run(40, KeyCode.RightArrow);
-        Run(60);
+        Run(35);
+        Run(1, KeyCode.Tab);
+        Run(1, KeyCode.Tab);
+        Assert.True(Hero("Builder").IsSelected);
+        Run(23);
         Assert.False(destroyer.activeSelf);
         Assert.Equal("Level1", Scene);
         Assert.NotSame(first, Grid);
@@ -263,20 +267,21 @@ public class RuleTests : GameTest {
     }
 
     [Fact]
-    public void TabWrapsSkipsDisabledHeroesAndNeedsOneEnabled() {
+    public void TabWrapsSkipsDeadHeroesAndNeedsOneAlive() {
         Load("Level1");
-        Run(1);
+        Run(25);
         Character builder = Hero("Builder"), destroyer = Hero("Destroyer");
         Run(1, KeyCode.Tab);
         Run(1, KeyCode.Tab);
         Assert.True(builder.IsSelected);
-        builder.enabled = false;
+        builder.gameObject.SetActive(false);
         Run(1, KeyCode.Tab);
         Run(1, KeyCode.Tab);
         Assert.True(destroyer.IsSelected);
-        destroyer.enabled = false;
+        destroyer.gameObject.SetActive(false);
         Run(1, KeyCode.Tab);
         Assert.True(destroyer.IsSelected);
+        Assert.Same(builder.gameObject, Hero("Builder").gameObject);
     }
 
     [Fact]
