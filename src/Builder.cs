@@ -57,7 +57,7 @@ public class Builder : Character {
         }
         else {
             rightBuildPreview.SetActive(false);
-            leftBuildPreview.SetActive(true);
+            leftBuildPreview.SetActive(false);
         }
     }
 
