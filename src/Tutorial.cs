@@ -46,6 +46,7 @@ public class Tutorial : MonoBehaviour {
                 readyToBeActivated = false;
             }
             else {
+                StopAllCoroutines();
                 StartCoroutine(DoFadeOut());
             }
         }
