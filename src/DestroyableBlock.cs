@@ -6,7 +6,7 @@ class DestroyableBlock : Block {
     /// Destroyer calls Destroy on every update, so this flag keeps to one sound and one timer.
     /// </summary>
     private bool triggered = false;
-    private SpriteRenderer spriteh;
+    private SpriteRenderer spriteRenderer;
 
     private AudioClip crackling;
 
@@ -20,7 +20,7 @@ class DestroyableBlock : Block {
         }
 
         Type = BlockType.Destroyable;
-        spriteh = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ class DestroyableBlock : Block {
     /// </summary>
     private IEnumerator DestroyAnim() {
         while (true) {
-            spriteh.color = new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f));
+            spriteRenderer.color = new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f));
             yield return new WaitForFixedUpdate();
         }
     }

@@ -9,7 +9,7 @@ public class Fader : MonoBehaviour {
     /// <summary>
     /// Blocks a second fade from starting while one is running.
     /// </summary>
-    private bool bussy = false;
+    private bool busy = false;
 
     public Fader() {
     }
@@ -21,7 +21,7 @@ public class Fader : MonoBehaviour {
     }
 
     private IEnumerator DoFadeIn() {
-        bussy = true;
+        busy = true;
         Color startColor = image.color;
         // Alpha moves by Speed per fixed step; at 0.05 a full fade takes 20 steps and may
         // overshoot past 0 or 1.
@@ -30,11 +30,11 @@ public class Fader : MonoBehaviour {
             image.color = startColor;
             yield return new WaitForFixedUpdate();
         }
-        bussy = false;
+        busy = false;
     }
 
     private IEnumerator DoFadeOut() {
-        bussy = true;
+        busy = true;
         Color startColor = image.color;
         while(startColor.a < 1) {
             startColor.a += Speed;
@@ -42,18 +42,18 @@ public class Fader : MonoBehaviour {
             yield return new WaitForFixedUpdate();
         }
 
-        bussy = false;
+        busy = false;
     }
 
     public void FadeIn() {
-        if (bussy) {
+        if (busy) {
             return;
         }
         StartCoroutine(DoFadeIn());
     }
 
     public void FadeOut() {
-        if (bussy) {
+        if (busy) {
             return;
         }
         StartCoroutine(DoFadeOut());
@@ -64,13 +64,13 @@ public class Fader : MonoBehaviour {
     /// for it.
     /// </summary>
     public IEnumerator FadeOutAsync() {
-        if (!bussy) {
+        if (!busy) {
             yield return StartCoroutine(DoFadeOut());
         }
     }
 
     public IEnumerator FadeInAsync() {
-        if (!bussy) {
+        if (!busy) {
             yield return StartCoroutine(DoFadeIn());
         }
     }
