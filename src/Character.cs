@@ -104,19 +104,19 @@ public class Character : MonoBehaviour {
     }
 
     /// <summary>
-    /// blockSize counts blocks below the feet: with BlockSize 64, 0.5 adds 64 * 0.01 * 0.5 = 0.32
-    /// units to groundDistance.
+    /// blocks is how far below the feet, in blocks: with BlockSize 64, 0.5 adds 64 * 0.01 * 0.5 =
+    /// 0.32 units to groundDistance.
     /// </summary>
-    protected Point GridPointBelow(float blockSize) {
-        return grid.GetPositionInGrid(transform.position - Vector3.up * (groundDistance + grid.BlockSize * Constants.UnitsPerPixel * blockSize));
+    protected Point GridPointBelow(float blocks) {
+        return grid.GetPositionInGrid(transform.position - Vector3.up * (groundDistance + grid.BlockSize * Constants.UnitsPerPixel * blocks));
     }
 
-    protected Point GridPointBelow(float blockSize, float spread) {
-        return grid.GetPositionInGrid(transform.position - Vector3.up * (groundDistance + grid.BlockSize * Constants.UnitsPerPixel * blockSize) + Vector3.right * spread);
+    protected Point GridPointBelow(float blocks, float spread) {
+        return grid.GetPositionInGrid(transform.position - Vector3.up * (groundDistance + grid.BlockSize * Constants.UnitsPerPixel * blocks) + Vector3.right * spread);
     }
 
-    protected Block GetBlockBelow(float blockSize) {
-        return grid.GetBlockAtPosition(GridPointBelow(blockSize));
+    protected Block GetBlockBelow(float blocks) {
+        return grid.GetBlockAtPosition(GridPointBelow(blocks));
     }
 
     protected virtual void PassiveAction() {
