@@ -5,9 +5,6 @@ public class BackgroundMusic : MonoBehaviour {
     public AudioSource Music;
     private bool musicFadedOut = false;
 
-    public BackgroundMusic() {
-    }
-
     private void Start() {
         // Kept across scene loads so the music carries on from one level to the next.
         DontDestroyOnLoad(gameObject);

@@ -7,10 +7,6 @@ public class Block : MonoBehaviour {
     public int debugX;
     public int debugY;
 
-    public Block() {
-
-    }
-
     /// <summary>
     /// Grid coordinates are kept so the block can clear its own cell; the debug fields mirror them
     /// for the Inspector.

@@ -4,9 +4,6 @@ public class Builder : Character {
     public GameObject rightBuildPreview;
     public GameObject leftBuildPreview;
 
-    public Builder() {
-    }
-
     /// <summary>
     /// Character calls this from both Update and FixedUpdate, whether or not the builder is
     /// selected.

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 class DeathZone : MonoBehaviour {
     public List<AudioClip> dieSounds;
 
-    public DeathZone() {
-    }
-
     public void OnTriggerEnter2D(Collider2D collider) {
         // Whatever enters is deactivated, not destroyed; Player counts inactive characters as
         // dead.

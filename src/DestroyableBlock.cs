@@ -10,9 +10,6 @@ class DestroyableBlock : Block {
 
     private AudioClip crackling;
 
-    public DestroyableBlock() {
-    }
-
     public void Start() {
         crackling = Resources.Load<AudioClip>("crackling");
         if (crackling == null) {

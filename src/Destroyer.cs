@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class Destroyer : Character {
 
-    public Destroyer() {
-    }
-
     protected override void PassiveAction() {
         base.PassiveAction();
 

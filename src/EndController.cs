@@ -10,9 +10,6 @@ public class EndController : MonoBehaviour {
     /// </summary>
     private bool busy = true;
 
-    public EndController() {
-    }
-
     private void Start() {
         StartCoroutine(DoStart());
     }

@@ -11,9 +11,6 @@ public class Fader : MonoBehaviour {
     /// </summary>
     private bool busy = false;
 
-    public Fader() {
-    }
-
     private void Start() {
         // Stretches the overlay to the screen size in pixels.
         GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);

@@ -6,9 +6,6 @@ public class GameCamera : MonoBehaviour {
 
     public List<AudioClip> dieSounds;
 
-    public GameCamera() {
-    }
-
     private void Start() {
     }
 

@@ -4,9 +4,6 @@ using UnityEngine;
 /// Start and Update are empty, so this component does nothing each frame.
 /// </summary>
 public class GameManager : MonoBehaviour {
-    public GameManager() {
-    }
-
     private void Start() {
 
     }

@@ -19,9 +19,6 @@ public class Grid : MonoBehaviour {
     // They must be quadratic
     public int BlockSize = 64;
 
-    public Grid() {
-    }
-
     private void Start() {
         // Origin truncated to whole units; a 30x17 level at BlockSize 64 gives a 19.2 x 10.88
         // area.

@@ -3,9 +3,6 @@ using UnityEngine;
 public class IDDQD : MonoBehaviour {
     public int derp = 100;
 
-    public IDDQD() {
-    }
-
     private void Start() {
 
     }

@@ -9,9 +9,6 @@ public class Lamp : MonoBehaviour {
     /// </summary>
     public int Activity = 2;
 
-    public Lamp() {
-    }
-
     public void DecreaseActivity(bool ignoreReverse = false) {
         // Reverse swaps direction; ignoreReverse stops the two methods calling each other forever.
         if (!ignoreReverse && reverse) { IncreaseActivity(true); return; }

@@ -6,7 +6,4 @@ public class LevelSettings : MonoBehaviour {
     /// Scene name for the level after this one.
     /// </summary>
     public string NextLevel = string.Empty;
-
-    public LevelSettings() {
-    }
 }

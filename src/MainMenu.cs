@@ -1,9 +1,6 @@
 using UnityEngine;
 
 public class MainMenu : MonoBehaviour {
-    public MainMenu() {
-    }
-
     private void Start() {
     }
 

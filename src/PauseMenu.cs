@@ -1,9 +1,6 @@
 using UnityEngine;
 
 public class PauseMenu : MonoBehaviour {
-    public PauseMenu() {
-    }
-
     private void Start() {
 
     }

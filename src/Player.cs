@@ -6,9 +6,6 @@ public class Player : MonoBehaviour {
     public PauseMenu PauseMenu;
     private int activeCharacter;
 
-    public Player() {
-    }
-
     private void Start() {
         SetActiveCharacter(0);
 

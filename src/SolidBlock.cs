@@ -2,9 +2,6 @@ using UnityEngine;
 
 class SolidBlock : Block {
 
-    public SolidBlock() {
-    }
-
     public void Start() {
         // Type is set only in Start, so before the first frame it holds the prefab's value.
         Type = BlockType.Solid;

@@ -9,9 +9,6 @@ public class Tutorial : MonoBehaviour {
 
     private bool readyToBeActivated = true;
 
-    public Tutorial() {
-    }
-
     /// <summary>
     /// Made active but fully transparent, so the hint can fade in later.
     /// </summary>
