@@ -36,9 +36,8 @@ class DestroyableBlock : Block {
         // The block stays in place and solid for one second after being triggered.
         yield return new WaitForSeconds(1f);
 
-        Grid grid = FindObjectOfType<Grid>();
         // The grid removes the GameObject and clears the cell.
-        grid.Destroy(position.X, position.Y);
+        FindObjectOfType<Grid>().Destroy(position.X, position.Y);
     }
 
     private void OnDrawGizmos() {

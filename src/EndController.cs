@@ -36,12 +36,11 @@ public class EndController : MonoBehaviour {
     }
 
     private IEnumerator Complete() {
-        Fader fader = Function.GetClassFromScene<Fader>();
         // Only the first call fades and loads; later calls from Escape or the timer return at
         // once.
         if (!busy) {
             busy = true;
-            yield return StartCoroutine(fader.FadeOutAsync());
+            yield return StartCoroutine(Function.GetClassFromScene<Fader>().FadeOutAsync());
             Application.LoadLevel("MainMenu");
         }
     }

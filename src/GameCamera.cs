@@ -50,14 +50,10 @@ public class GameCamera : MonoBehaviour {
             // Half the grid height, so the whole level fits vertically.
             camera.orthographicSize = grid.Area.height / 2;
 
-            Vector3 pos0 = camera.ViewportToWorldPoint(new Vector3(0, 0));
-            Vector3 pos1 = camera.ViewportToWorldPoint(new Vector3(1, 0));
-            Vector3 posDeathZone = camera.ViewportToWorldPoint(new Vector3(0.5f, 0));
-
             // Walls at the left and right screen edges, one block wide.
-            CreateCollider(pos0);
-            CreateCollider(pos1);
-            CreateDeathZone(posDeathZone);
+            CreateCollider(camera.ViewportToWorldPoint(new Vector3(0, 0)));
+            CreateCollider(camera.ViewportToWorldPoint(new Vector3(1, 0)));
+            CreateDeathZone(camera.ViewportToWorldPoint(new Vector3(0.5f, 0)));
         }
     }
 }

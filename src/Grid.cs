@@ -37,10 +37,8 @@ public class Grid : MonoBehaviour {
         Data = new Block[Level.width, Level.height];
         for (int x = 0; x < Level.width; x++) {
             for (int y = 0; y < Level.height; y++) {
-                Color pixel = Level.GetPixel(x, y);
-                BlockType block = ConvertPixelToBlockType(pixel);
                 // True keeps the placement sound from playing during level load.
-                Spawn(block, x, y, true);
+                Spawn(ConvertPixelToBlockType(Level.GetPixel(x, y)), x, y, true);
             }
         }
     }
@@ -91,7 +89,7 @@ public class Grid : MonoBehaviour {
 
                 GameObject lamp = Function.Spawn(LampPrefab);
                 lamp.transform.parent = win.gameObject.transform;
-                lamp.transform.localPosition = Vector3.zero;;
+                lamp.transform.localPosition = Vector3.zero;
 
                 win.Lamp = lamp.GetComponent<Lamp>();
                 break;
@@ -121,8 +119,7 @@ public class Grid : MonoBehaviour {
     /// Cells outside the grid count as free.
     /// </summary>
     public bool IsFree(int x, int y) {
-        Block block = GetBlockAtPosition(x, y);
-        return block == null;
+        return GetBlockAtPosition(x, y) == null;
     }
 
     public bool IsFree(Point point) {

@@ -61,8 +61,7 @@ public class WinZone : MonoBehaviour
 
 	public IEnumerator DoLevelLoad( string lvl )
 	{
-		Fader fader = Function.GetClassFromScene<Fader>();
-		yield return StartCoroutine(fader.FadeOutAsync());
+		yield return StartCoroutine(Function.GetClassFromScene<Fader>().FadeOutAsync());
 		Application.LoadLevel(lvl);
 	}
 
