@@ -42,7 +42,7 @@ public class Player : MonoBehaviour {
             activeCharacter = newIndex;
         }
 
-        // if the character is disabled, goto the next one
+        // if the character is inactive, goto the next one
         if (!characters[activeCharacter].gameObject.activeInHierarchy) {
             SetActiveCharacter(activeCharacter + 1);
             return;
